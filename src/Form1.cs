@@ -429,7 +429,7 @@ namespace JalvaTor
                                                     tonelistfilter = tonelistfilter.Where(item => !_IgnoreString.Contains(item)).ToList();
                                                 }
                                             }
-                                            output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "invalid request", fileName = filename, Raw = tonelist.ToArray(), Filter = tonelistfilter.ToArray() }, Newtonsoft.Json.Formatting.Indented);
+                                            output = JsonConvert.SerializeObject(new DTMFResponse { Status = true, Message = "success", fileName = filename, Raw = tonelist.ToArray(), Filter = tonelistfilter.ToArray() }, Newtonsoft.Json.Formatting.Indented);
                                             Result = output;
                                             byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
                                             ctx.Response.ContentLength64 = buffer1.Length;
