@@ -401,6 +401,7 @@ namespace JalvaTor
                                         }
                                         List<string> tonelist = new List<string>();
                                         List<string> tonelistfilter = new List<string>();
+                                        using (reader)
                                         foreach (DtmfTone tone in reader.DtmfChanges(true, config, Convert.ToInt32(_ErrorMargin)).ToDtmfTones())
                                         {
                                             try
@@ -465,6 +466,7 @@ namespace JalvaTor
                                         catch
                                         {
                                         }
+                                        throw;
                                     }
                                 }
                                 else

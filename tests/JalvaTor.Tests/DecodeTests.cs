@@ -24,6 +24,7 @@ namespace JalvaTor.Tests
                 Assert.Equal("newest.wav", answer.fileName);
                 Assert.Equal(new[] { "1", "5", "#" }, answer.Raw);
                 Assert.Equal(new[] { "1", "5", "#" }, answer.Filter);
+                File.Open(Path.Combine(window.Folder, "SipCall1", "media", "newest.wav"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             }
         }
 
