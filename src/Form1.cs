@@ -362,7 +362,7 @@ namespace JalvaTor
                                         {
                                             reader = new AudioFileReader(latestfilename);
                                         }
-                                        catch (COMException ex)when  (ex.ErrorCode == -1072875836)
+                                        catch (COMException ex)when  (ex.ErrorCode == NAudio.MediaFoundation.MediaFoundationErrors.MF_E_UNSUPPORTED_BYTESTREAM_TYPE)
                                         {
                                             try
                                             {
