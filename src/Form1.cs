@@ -12,7 +12,6 @@ using NAudio.Wave;
 using DtmfDetection.NAudio;
 using System.IO;
 using System.Runtime.InteropServices;
-using P = DtmfDetection;
 namespace JalvaTor
 {
     public partial class Form1 : Form
