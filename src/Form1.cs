@@ -243,12 +243,10 @@ namespace JalvaTor
                                 var parameters = getparameters1.Split('=');
                                 parameters[0] = parameters[0].ToString().Substring(Convert.ToInt32(parameters[0].ToString().LastIndexOf("/")) + 1, parameters[0].ToString().Length - (Convert.ToInt32(parameters[0].ToString().LastIndexOf("/")) + 1));
                                 string output = "";
-                                string Result = "";
                                 if (ctx.Request.Url.AbsolutePath.EndsWith("/favicon.ico"))
                                 {
                                     output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "favicon" }, Newtonsoft.Json.Formatting.Indented);
-                                    Result = output;
-                                    byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                    byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                     ctx.Response.ContentLength64 = buffer1.Length;
                                     ctx.Response.ContentType = "text/plain";
                                     ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -262,8 +260,7 @@ namespace JalvaTor
                                 if (parameters[0].ToLower().Trim() == "test".ToLower().Trim())
                                 {
                                     output = JsonConvert.SerializeObject(new DTMFResponse { Status = true, Message = "success" }, Newtonsoft.Json.Formatting.Indented);
-                                    Result = output;
-                                    byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                    byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                     ctx.Response.ContentLength64 = buffer1.Length;
                                     ctx.Response.ContentType = "text/plain";
                                     ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -289,8 +286,7 @@ namespace JalvaTor
                                     if (!int.TryParse(channel, out output1))
                                     {
                                         output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "invalid channel" }, Newtonsoft.Json.Formatting.Indented);
-                                        Result = output;
-                                        byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                        byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                         ctx.Response.ContentLength64 = buffer1.Length;
                                         ctx.Response.ContentType = "text/plain";
                                         ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -306,8 +302,7 @@ namespace JalvaTor
                                         if (!Directory.Exists(_FolderPath + "SipCall" + channel + @"\media"))
                                         {
                                             output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "channel folder not found" }, Newtonsoft.Json.Formatting.Indented);
-                                            Result = output;
-                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                             ctx.Response.ContentLength64 = buffer1.Length;
                                             ctx.Response.ContentType = "text/plain";
                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -322,8 +317,7 @@ namespace JalvaTor
                                         if (files.Length == 0)
                                         {
                                             output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "no any wav file found for this channel" }, Newtonsoft.Json.Formatting.Indented);
-                                            Result = output;
-                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                             ctx.Response.ContentLength64 = buffer1.Length;
                                             ctx.Response.ContentType = "text/plain";
                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -342,8 +336,7 @@ namespace JalvaTor
                                         if (string.IsNullOrWhiteSpace(latestfilename))
                                         {
                                             output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "no any latest wav file found for this channel" }, Newtonsoft.Json.Formatting.Indented);
-                                            Result = output;
-                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                             ctx.Response.ContentLength64 = buffer1.Length;
                                             ctx.Response.ContentType = "text/plain";
                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -372,8 +365,7 @@ namespace JalvaTor
                                             {
                                             }
                                             output = JsonConvert.SerializeObject(new DTMFResponse { fileName = filename, Status = false, Message = "unsupported media type" }, Newtonsoft.Json.Formatting.Indented);
-                                            Result = output;
-                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                             ctx.Response.ContentLength64 = buffer1.Length;
                                             ctx.Response.ContentType = "text/plain";
                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -430,8 +422,7 @@ namespace JalvaTor
                                                 }
                                             }
                                             output = JsonConvert.SerializeObject(new DTMFResponse { Status = true, Message = "success", fileName = filename, Raw = tonelist.ToArray(), Filter = tonelistfilter.ToArray() }, Newtonsoft.Json.Formatting.Indented);
-                                            Result = output;
-                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                            byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                             ctx.Response.ContentLength64 = buffer1.Length;
                                             ctx.Response.ContentType = "text/plain";
                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -443,8 +434,7 @@ namespace JalvaTor
                                             return;
                                         }
                                         output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "no tones found", fileName = filename }, Newtonsoft.Json.Formatting.Indented);
-                                        Result = output;
-                                        byte[] buffer = System.Text.Encoding.UTF8.GetBytes(Result);
+                                        byte[] buffer = System.Text.Encoding.UTF8.GetBytes(output);
                                         ctx.Response.ContentLength64 = buffer.Length;
                                         ctx.Response.ContentType = "text/plain";
                                         ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -471,8 +461,7 @@ namespace JalvaTor
                                 else
                                 {
                                     output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "invalid request" }, Newtonsoft.Json.Formatting.Indented);
-                                    Result = output;
-                                    byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                    byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                     ctx.Response.ContentLength64 = buffer1.Length;
                                     ctx.Response.ContentType = "text/plain";
                                     ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
@@ -499,8 +488,7 @@ namespace JalvaTor
                                     if (ctx != null)
                                     {
                                         string output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = ex.Message }, Newtonsoft.Json.Formatting.Indented);
-                                        string Result = output;
-                                        byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(Result);
+                                        byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
                                         ctx.Response.ContentLength64 = buffer1.Length;
                                         ctx.Response.ContentType = "text/plain";
                                         ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
