@@ -45,13 +45,13 @@ namespace JalvaTor
                     string[] lines = File.ReadAllLines(_SettingFilePath);
                     try
                     {
-                        if (string.IsNullOrWhiteSpace(lines[0].ToString()))
+                        if (string.IsNullOrWhiteSpace(lines[0]))
                         {
                             folderpathtxt.Text = @"C:\Program Files (x86)\Brasatix SIP Professional Voice Call Manager\";
                         }
                         else
                         {
-                            folderpathtxt.Text = lines[0].ToString();
+                            folderpathtxt.Text = lines[0];
                         }
                     }
                     catch
@@ -60,7 +60,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        porttxt.Text = Convert.ToInt32(lines[1].ToString()).ToString();
+                        porttxt.Text = Convert.ToInt32(lines[1]).ToString();
                     }
                     catch
                     {
@@ -68,7 +68,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        thresholdtxt.Text = Convert.ToDouble(lines[2].ToString()).ToString();
+                        thresholdtxt.Text = Convert.ToDouble(lines[2]).ToString();
                     }
                     catch
                     {
@@ -76,7 +76,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        sampleratetxt.Text = Convert.ToInt32(lines[3].ToString()).ToString();
+                        sampleratetxt.Text = Convert.ToInt32(lines[3]).ToString();
                     }
                     catch
                     {
@@ -84,7 +84,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        sampleblocksizetxt.Text = Convert.ToInt32(lines[4].ToString()).ToString();
+                        sampleblocksizetxt.Text = Convert.ToInt32(lines[4]).ToString();
                     }
                     catch
                     {
@@ -92,7 +92,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        errormargintxt.Text = Convert.ToInt32(lines[5].ToString()).ToString();
+                        errormargintxt.Text = Convert.ToInt32(lines[5]).ToString();
                     }
                     catch
                     {
@@ -100,7 +100,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        normalizeresponsechk.Checked = Convert.ToBoolean(lines[6].ToString());
+                        normalizeresponsechk.Checked = Convert.ToBoolean(lines[6]);
                     }
                     catch
                     {
@@ -108,7 +108,7 @@ namespace JalvaTor
                     }
                     try
                     {
-                        ignorestringtxt.Text = lines[7].ToString();
+                        ignorestringtxt.Text = lines[7];
                     }
                     catch
                     {
@@ -155,54 +155,54 @@ namespace JalvaTor
         {
             try
             {
-                if (string.IsNullOrWhiteSpace(folderpathtxt.Text.ToString())) { MessageBox.Show("please set app folder path");return; }
-                if (!folderpathtxt.Text.ToString().Trim().EndsWith("\\"))
+                if (string.IsNullOrWhiteSpace(folderpathtxt.Text)) { MessageBox.Show("please set app folder path");return; }
+                if (!folderpathtxt.Text.Trim().EndsWith("\\"))
                 {
-                    folderpathtxt.Text = folderpathtxt.Text.ToString().Trim() + "\\";
+                    folderpathtxt.Text = folderpathtxt.Text.Trim() + "\\";
                 }
-                if (!Directory.Exists(folderpathtxt.Text.ToString())) { MessageBox.Show("app folder path does not exist"); return; }
-                if (string.IsNullOrWhiteSpace(porttxt.Text.ToString())) { MessageBox.Show("please set port between 1024 to 65535"); return; }
-                if (string.IsNullOrWhiteSpace(thresholdtxt.Text.ToString())) { thresholdtxt.Text = "2.56"; }
-                if (string.IsNullOrWhiteSpace(sampleratetxt.Text.ToString())) { sampleratetxt.Text = "8000"; }
-                if (string.IsNullOrWhiteSpace(sampleblocksizetxt.Text.ToString())) { sampleblocksizetxt.Text = "205"; }
-                if (string.IsNullOrWhiteSpace(errormargintxt.Text.ToString())) { errormargintxt.Text = "-1"; }
+                if (!Directory.Exists(folderpathtxt.Text)) { MessageBox.Show("app folder path does not exist"); return; }
+                if (string.IsNullOrWhiteSpace(porttxt.Text)) { MessageBox.Show("please set port between 1024 to 65535"); return; }
+                if (string.IsNullOrWhiteSpace(thresholdtxt.Text)) { thresholdtxt.Text = "2.56"; }
+                if (string.IsNullOrWhiteSpace(sampleratetxt.Text)) { sampleratetxt.Text = "8000"; }
+                if (string.IsNullOrWhiteSpace(sampleblocksizetxt.Text)) { sampleblocksizetxt.Text = "205"; }
+                if (string.IsNullOrWhiteSpace(errormargintxt.Text)) { errormargintxt.Text = "-1"; }
                 int output = 0;
-                if(!int.TryParse(porttxt.Text.ToString(),out output)) { MessageBox.Show("invalid port it must be between 1024 to 65535"); return; }
+                if(!int.TryParse(porttxt.Text,out output)) { MessageBox.Show("invalid port it must be between 1024 to 65535"); return; }
                 double output1 = 0;
-                if (!double.TryParse(thresholdtxt.Text.ToString(), out output1)) { MessageBox.Show("invalid threshold it must be decimal value"); return; }
+                if (!double.TryParse(thresholdtxt.Text, out output1)) { MessageBox.Show("invalid threshold it must be decimal value"); return; }
                 int output2 = 0;
-                if (!int.TryParse(sampleratetxt.Text.ToString(), out output2)) { MessageBox.Show("invalid samplerate it must be integer value"); return; }
+                if (!int.TryParse(sampleratetxt.Text, out output2)) { MessageBox.Show("invalid samplerate it must be integer value"); return; }
                 int output3 = 0;
-                if (!int.TryParse(sampleblocksizetxt.Text.ToString(), out output3)) { MessageBox.Show("invalid sampleblocksize it must be integer value"); return; }
+                if (!int.TryParse(sampleblocksizetxt.Text, out output3)) { MessageBox.Show("invalid sampleblocksize it must be integer value"); return; }
                 int output4 = 0;
-                if (!int.TryParse(errormargintxt.Text.ToString(), out output4)) { MessageBox.Show("invalid errormargin it must be integer value it's support negative value also"); return; }
-                if (Convert.ToDouble(thresholdtxt.Text.ToString()) <= 0) { MessageBox.Show("invalid threshold it must be decimal value and more than zero"); return; }
-                if (Convert.ToInt32(porttxt.Text.ToString()) <= 0 || Convert.ToInt32(porttxt.Text.ToString())>=65536) { MessageBox.Show("invalid port it must be between 1 to 65535"); return; }
-                if (Convert.ToInt32(sampleratetxt.Text.ToString()) <= 0) { MessageBox.Show("invalid samplerate it must be integer value and more than zero"); return; }
-                if (Convert.ToInt32(sampleblocksizetxt.Text.ToString()) <= 0) { MessageBox.Show("invalid sampleblocksize it must be integer value and more than zero"); return; }
+                if (!int.TryParse(errormargintxt.Text, out output4)) { MessageBox.Show("invalid errormargin it must be integer value it's support negative value also"); return; }
+                if (Convert.ToDouble(thresholdtxt.Text) <= 0) { MessageBox.Show("invalid threshold it must be decimal value and more than zero"); return; }
+                if (Convert.ToInt32(porttxt.Text) <= 0 || Convert.ToInt32(porttxt.Text)>=65536) { MessageBox.Show("invalid port it must be between 1 to 65535"); return; }
+                if (Convert.ToInt32(sampleratetxt.Text) <= 0) { MessageBox.Show("invalid samplerate it must be integer value and more than zero"); return; }
+                if (Convert.ToInt32(sampleblocksizetxt.Text) <= 0) { MessageBox.Show("invalid sampleblocksize it must be integer value and more than zero"); return; }
                 string[] lines = new string[8];
-                lines[0] = folderpathtxt.Text.ToString().Trim();
-                lines[1] = porttxt.Text.ToString().Trim();
-                lines[2] = thresholdtxt.Text.ToString().Trim();
-                lines[3] = sampleratetxt.Text.ToString().Trim();
-                lines[4] = sampleblocksizetxt.Text.ToString().Trim();
-                lines[5] = errormargintxt.Text.ToString().Trim();
+                lines[0] = folderpathtxt.Text.Trim();
+                lines[1] = porttxt.Text.Trim();
+                lines[2] = thresholdtxt.Text.Trim();
+                lines[3] = sampleratetxt.Text.Trim();
+                lines[4] = sampleblocksizetxt.Text.Trim();
+                lines[5] = errormargintxt.Text.Trim();
                 lines[6] = normalizeresponsechk.Checked.ToString().Trim();
-                lines[7] = ignorestringtxt.Text.ToString().Trim();
+                lines[7] = ignorestringtxt.Text.Trim();
                 File.WriteAllLines(_SettingFilePath, lines);
                 _IgnoreString = lines[7].Split(',').Where(s => !string.IsNullOrEmpty(s)).ToArray();
-                _FolderPath = lines[0].ToString().Trim();
-                _Threshold = lines[2].ToString().Trim();
-                _SampleRate = lines[3].ToString().Trim();
-                _SampleBlockSize = lines[4].ToString().Trim();
-                _ErrorMargin = lines[5].ToString().Trim();
-                _Normalizeresponse = lines[6].ToString().Trim();
+                _FolderPath = lines[0].Trim();
+                _Threshold = lines[2].Trim();
+                _SampleRate = lines[3].Trim();
+                _SampleBlockSize = lines[4].Trim();
+                _ErrorMargin = lines[5].Trim();
+                _Normalizeresponse = lines[6].Trim();
                 _Prefixes = new string[1];
                 _Listener = new HttpListener();
-                _Prefixes[0] = "http://*:" + porttxt.Text.ToString().Trim() + "/";
+                _Prefixes[0] = "http://*:" + porttxt.Text.Trim() + "/";
                 for (var i = 0; i < _Prefixes.Length; i++)
                 {
-                    _Listener.Prefixes.Add(_Prefixes[0].ToString().Trim());
+                    _Listener.Prefixes.Add(_Prefixes[0].Trim());
                 }
                 _Listener.Start();
                 ReadListener();
@@ -241,7 +241,7 @@ namespace JalvaTor
                                 var getparameters = URL.Replace("?", "=");
                                 var getparameters1 = getparameters.Replace("&", "=");
                                 var parameters = getparameters1.Split('=');
-                                parameters[0] = parameters[0].ToString().Substring(Convert.ToInt32(parameters[0].ToString().LastIndexOf("/")) + 1, parameters[0].ToString().Length - (Convert.ToInt32(parameters[0].ToString().LastIndexOf("/")) + 1));
+                                parameters[0] = parameters[0].Substring(parameters[0].LastIndexOf("/") + 1, parameters[0].Length - (parameters[0].LastIndexOf("/") + 1));
                                 string output = "";
                                 if (ctx.Request.Url.AbsolutePath.EndsWith("/favicon.ico"))
                                 {
