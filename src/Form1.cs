@@ -166,16 +166,16 @@ namespace JalvaTor
                 if (string.IsNullOrWhiteSpace(sampleratetxt.Text)) { sampleratetxt.Text = "8000"; }
                 if (string.IsNullOrWhiteSpace(sampleblocksizetxt.Text)) { sampleblocksizetxt.Text = "205"; }
                 if (string.IsNullOrWhiteSpace(errormargintxt.Text)) { errormargintxt.Text = "-1"; }
-                int output = 0;
-                if(!int.TryParse(porttxt.Text,out output)) { MessageBox.Show("invalid port it must be between 1024 to 65535"); return; }
-                double output1 = 0;
-                if (!double.TryParse(thresholdtxt.Text, out output1)) { MessageBox.Show("invalid threshold it must be decimal value"); return; }
-                int output2 = 0;
-                if (!int.TryParse(sampleratetxt.Text, out output2)) { MessageBox.Show("invalid samplerate it must be integer value"); return; }
-                int output3 = 0;
-                if (!int.TryParse(sampleblocksizetxt.Text, out output3)) { MessageBox.Show("invalid sampleblocksize it must be integer value"); return; }
-                int output4 = 0;
-                if (!int.TryParse(errormargintxt.Text, out output4)) { MessageBox.Show("invalid errormargin it must be integer value it's support negative value also"); return; }
+                int port = 0;
+                if(!int.TryParse(porttxt.Text,out port)) { MessageBox.Show("invalid port it must be between 1024 to 65535"); return; }
+                double threshold = 0;
+                if (!double.TryParse(thresholdtxt.Text, out threshold)) { MessageBox.Show("invalid threshold it must be decimal value"); return; }
+                int samplerate = 0;
+                if (!int.TryParse(sampleratetxt.Text, out samplerate)) { MessageBox.Show("invalid samplerate it must be integer value"); return; }
+                int sampleblocksize = 0;
+                if (!int.TryParse(sampleblocksizetxt.Text, out sampleblocksize)) { MessageBox.Show("invalid sampleblocksize it must be integer value"); return; }
+                int errormargin = 0;
+                if (!int.TryParse(errormargintxt.Text, out errormargin)) { MessageBox.Show("invalid errormargin it must be integer value it's support negative value also"); return; }
                 if (Convert.ToDouble(thresholdtxt.Text) <= 0) { MessageBox.Show("invalid threshold it must be decimal value and more than zero"); return; }
                 if (Convert.ToInt32(porttxt.Text) <= 0 || Convert.ToInt32(porttxt.Text)>=65536) { MessageBox.Show("invalid port it must be between 1 to 65535"); return; }
                 if (Convert.ToInt32(sampleratetxt.Text) <= 0) { MessageBox.Show("invalid samplerate it must be integer value and more than zero"); return; }
@@ -282,8 +282,8 @@ namespace JalvaTor
                                     {
 
                                     }
-                                    int output1 = 0;
-                                    if (!int.TryParse(channel, out output1))
+                                    int channelnumber = 0;
+                                    if (!int.TryParse(channel, out channelnumber))
                                     {
                                         output = JsonConvert.SerializeObject(new DTMFResponse { Status = false, Message = "invalid channel" }, Newtonsoft.Json.Formatting.Indented);
                                         byte[] buffer1 = System.Text.Encoding.UTF8.GetBytes(output);
