@@ -176,10 +176,10 @@ namespace JalvaTor
                 if (!int.TryParse(sampleblocksizetxt.Text, out sampleblocksize)) { MessageBox.Show("invalid sampleblocksize it must be integer value"); return; }
                 int errormargin = 0;
                 if (!int.TryParse(errormargintxt.Text, out errormargin)) { MessageBox.Show("invalid errormargin it must be integer value it's support negative value also"); return; }
-                if (Convert.ToDouble(thresholdtxt.Text) <= 0) { MessageBox.Show("invalid threshold it must be decimal value and more than zero"); return; }
-                if (Convert.ToInt32(porttxt.Text) <= 0 || Convert.ToInt32(porttxt.Text)>=65536) { MessageBox.Show("invalid port it must be between 1 to 65535"); return; }
-                if (Convert.ToInt32(sampleratetxt.Text) <= 0) { MessageBox.Show("invalid samplerate it must be integer value and more than zero"); return; }
-                if (Convert.ToInt32(sampleblocksizetxt.Text) <= 0) { MessageBox.Show("invalid sampleblocksize it must be integer value and more than zero"); return; }
+                if (threshold <= 0) { MessageBox.Show("invalid threshold it must be decimal value and more than zero"); return; }
+                if (port <= 0 || port>=65536) { MessageBox.Show("invalid port it must be between 1 to 65535"); return; }
+                if (samplerate <= 0) { MessageBox.Show("invalid samplerate it must be integer value and more than zero"); return; }
+                if (sampleblocksize <= 0) { MessageBox.Show("invalid sampleblocksize it must be integer value and more than zero"); return; }
                 string[] lines = new string[8];
                 lines[0] = folderpathtxt.Text.Trim();
                 lines[1] = porttxt.Text.Trim();
